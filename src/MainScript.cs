@@ -1,5 +1,6 @@
 using UnityEngine;
 using Windows.Kinect;
+using System.Runtime.InteropServices;
 
 
 public class MainScript : MonoBehaviour
@@ -61,6 +62,8 @@ public class MainScript : MonoBehaviour
 			// Sized as pixels times bytes per pixel, so the array holds one full frame of
 			// body-index data.
 			bodydata = new byte[sensor.BodyIndexFrameSource.FrameDescription.LengthInPixels * sensor.BodyIndexFrameSource.FrameDescription.BytesPerPixel];
+			// BodyIndexを4バイトずつそのまま送るバッファ
+			bodyIndexBuffer = new ComputeBuffer (bodydata.Length / 4, 4);
 
 			// センサの通信を開始する
 			if (!sensor.IsOpen)
@@ -68,6 +71,33 @@ public class MainScript : MonoBehaviour
 		}
 	}
 
+	void Update()
+	{
+		// センサーが無いときは何もしない
+		if (depthreader == null)
+			return;
+
+		// 最新の深度フレームをテクスチャに入れる
+		var depthFrame = depthreader.AcquireLatestFrame ();
+		if (depthFrame != null)
+		{
+			var handle = GCHandle.Alloc (depthdata, GCHandleType.Pinned);
+			depthFrame.CopyFrameDataToIntPtr (handle.AddrOfPinnedObject (), (uint)depthdata.Length);
+			handle.Free ();
+			depthFrame.Dispose ();
+			DepthTexture.LoadRawTextureData (depthdata);
+			DepthTexture.Apply ();
+		}
+
+		// 最新のBodyIndexフレームをバッファに入れる
+		var bodyFrame = bodyreader.AcquireLatestFrame ();
+		if (bodyFrame != null)
+		{
+			bodyFrame.CopyFrameDataToArray (bodydata);
+			bodyFrame.Dispose ();
+			bodyIndexBuffer.SetData (bodydata);
+		}
+	}
 
 	void OnRenderObject()
 	{
@@ -105,6 +135,12 @@ public class MainScript : MonoBehaviour
 		{
 			bodyreader.Dispose();
 			bodyreader = null;
+		}
+
+		if (bodyIndexBuffer != null)
+		{
+			bodyIndexBuffer.Release();
+			bodyIndexBuffer = null;
 		}
 
 		if (sensor != null)
