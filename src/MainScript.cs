@@ -104,18 +104,15 @@ public class MainScript : MonoBehaviour
 
 		ShaderMaterial.SetTexture ("_MainTex", MainTexture);             // シェーダーに写真を送る
 		ShaderMaterial.SetTexture("_DepthTex", DepthTexture);           // 画像処理済みの画像データを送る
-		// The shader receives 1 for width and height here, not DepthWidth or DepthHeight.
-		ShaderMaterial.SetFloat("_DepthImageWidth", 1);                   // 深度の画像の大きさを送る
-		ShaderMaterial.SetFloat("_DepthImageHeight", 1);
+		ShaderMaterial.SetFloat("_DepthImageWidth", DepthWidth);          // 深度の画像の大きさを送る
+		ShaderMaterial.SetFloat("_DepthImageHeight", DepthHeight);
 
 		// BodyIndexBufferのセット
 		ShaderMaterial.SetBuffer ("_BodyIndexBuffer", bodyIndexBuffer);
 			
 
 		ShaderMaterial.SetPass(0);                                      // シェーダーを動かして画像を作る
-		// Draws one point with one instance; the shader produces the image from the bound textures
-		// and buffer.
-		Graphics.DrawProcedural(MeshTopology.Points, 1, 1);             // 1ピクセルの点を描画する
+		Graphics.DrawProcedural(MeshTopology.Points, DepthWidth * DepthHeight, 1); // 1ピクセルの点を描画する
 
 
 

@@ -29,6 +29,8 @@ public class MainScriptTests
 		var output = Send(script, "Update", "OnRenderObject");
 		Assert.Contains("_DepthTex: 512x424 ARGB4444 sum 55357440\n", output);
 		Assert.Contains("_BodyIndexBuffer: 54272x4 sum 651258\n", output);
+		Assert.Contains("_DepthImageWidth: 512\n_DepthImageHeight: 424\n", output);
+		Assert.Contains("DrawProcedural: Points 217088 1\n", output);
 
 		Send(script, "OnApplicationQuit", "OnApplicationQuit");
 		Assert.False(KinectSensor.GetDefault().IsOpen);
